@@ -6,6 +6,7 @@ using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
 using Avalonia.Input;
+using Avalonia.Input.Platform;
 using Avalonia.VisualTree;
 using NodeGraph.Editor.Controls;
 using NodeGraph.Editor.Models;
@@ -35,7 +36,7 @@ namespace NodeGraph.Editor.Tests
 
         private Window Window => (Window)_control.GetVisualRoot();
 
-        private Task<string> Clipboard => Window.Clipboard.GetTextAsync();
+        private Task<string> Clipboard => Window.Clipboard.TryGetTextAsync();
 
         // Runs a command as a user does: through its item in the shown context menu.
         private void Choose(string header)
