@@ -96,6 +96,7 @@ namespace NodeGraph.Editor.Controls
             {
                 Title = node.Name,
                 SizeToContent = SizeToContent.WidthAndHeight,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
                 Content = new TextBlock { Text = string.Join(Environment.NewLine, lines), Margin = new Thickness(12.0) }
             };
             window.Show((Window)TopLevel.GetTopLevel(this));
