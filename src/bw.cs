@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Shapes;
@@ -39,26 +38,24 @@ namespace CompiledAvaloniaXaml
                     // The target property is set only while the binding is provided and cleared
                     // right after, so a later provide never sees a stale target.
                     context.ProvideTargetProperty = property;
-                    CompiledBindingExtension provided = binding.ProvideValue((IServiceProvider)context);
+                    CompiledBindingExtension provided = binding.ProvideValue(context);
                     context.ProvideTargetProperty = null;
-                    AvaloniaObjectExtensions.Bind(target, property, (IBinding)provided, null);
+                    AvaloniaObjectExtensions.Bind(target, property, provided, null);
                 }
 
                 // Dynamic resources re-resolve when the brush under the key is replaced, so a
                 // theme swap recolours an existing port.
                 void BindResource(AvaloniaObject target, AvaloniaProperty property, string key)
                 {
-                    DynamicResourceExtension resource = new DynamicResourceExtension(key);
                     context.ProvideTargetProperty = property;
-                    IBinding provided = resource.ProvideValue((IServiceProvider)context);
+                    IBinding provided = new DynamicResourceExtension(key).ProvideValue(context);
                     context.ProvideTargetProperty = null;
                     AvaloniaObjectExtensions.Bind(target, property, provided, null);
                 }
 
-                context.IntermediateRoot = new Grid();
-                object root = context.IntermediateRoot;
-                ((ISupportInitialize)root).BeginInit();
-                Grid grid = (Grid)root;
+                Grid grid = new Grid();
+                context.IntermediateRoot = grid;
+                grid.BeginInit();
                 context.PushParent(grid);
 
                 // Two equal star columns around the auto-sized ring keep it centred. Hidden
@@ -76,17 +73,17 @@ namespace CompiledAvaloniaXaml
                 grid.SetValue<double>(Layoutable.HeightProperty, 20.0, BindingPriority.Template);
 
                 TextBlock toolTipText = new TextBlock();
-                ((ISupportInitialize)toolTipText).BeginInit();
+                toolTipText.BeginInit();
                 // The tip is not a child of the grid, so it is only set as a property and never
                 // added to Children.
                 grid.SetValue<object>(ToolTip.TipProperty, toolTipText, BindingPriority.Template);
                 context.PushParent(toolTipText);
                 BindProvided(toolTipText, TextBlock.TextProperty, PortBinding(XamlIlHelpers.sp()));
                 context.PopParent();
-                ((ISupportInitialize)toolTipText).EndInit();
+                toolTipText.EndInit();
 
                 TextBlock leftText = new TextBlock();
-                ((ISupportInitialize)leftText).BeginInit();
+                leftText.BeginInit();
                 grid.Children.Add(leftText);
                 context.PushParent(leftText);
                 // Every value here uses Template priority, which ranks above style setters but
@@ -108,10 +105,10 @@ namespace CompiledAvaloniaXaml
                 leftText.SetValue<bool>(InputElement.IsHitTestVisibleProperty, false, BindingPriority.Template);
                 leftText.SetValue<bool>(Visual.IsVisibleProperty, false, BindingPriority.Template);
                 context.PopParent();
-                ((ISupportInitialize)leftText).EndInit();
+                leftText.EndInit();
 
                 Ellipse portEllipse = new Ellipse();
-                ((ISupportInitialize)portEllipse).BeginInit();
+                portEllipse.BeginInit();
                 grid.Children.Add(portEllipse);
                 context.PushParent(portEllipse);
                 portEllipse.Name = "PART_PortEllipse";
@@ -124,9 +121,8 @@ namespace CompiledAvaloniaXaml
                 context.PushParent(strokeBinding);
                 // A static resource is resolved once here, so replacing "TypeToColorConverter"
                 // later does not affect ports already built.
-                StaticResourceExtension converterResource = new StaticResourceExtension("TypeToColorConverter");
                 context.ProvideTargetProperty = XamlIlHelpers.rh();
-                object converter = converterResource.ProvideValue((IServiceProvider)context);
+                object converter = new StaticResourceExtension("TypeToColorConverter").ProvideValue(context);
                 context.ProvideTargetProperty = null;
                 strokeBinding.Converter = (IValueConverter)converter;
                 context.PopParent();
@@ -135,10 +131,10 @@ namespace CompiledAvaloniaXaml
                 portEllipse.SetValue<double>(Layoutable.WidthProperty, 12.0, BindingPriority.Template);
                 portEllipse.SetValue<double>(Layoutable.HeightProperty, 12.0, BindingPriority.Template);
                 context.PopParent();
-                ((ISupportInitialize)portEllipse).EndInit();
+                portEllipse.EndInit();
 
                 TextBlock rightText = new TextBlock();
-                ((ISupportInitialize)rightText).BeginInit();
+                rightText.BeginInit();
                 grid.Children.Add(rightText);
                 context.PushParent(rightText);
                 rightText.SetValue<int>(Grid.ColumnProperty, 2, BindingPriority.Template);
@@ -153,10 +149,10 @@ namespace CompiledAvaloniaXaml
                 rightText.SetValue<bool>(InputElement.IsHitTestVisibleProperty, false, BindingPriority.Template);
                 rightText.SetValue<bool>(Visual.IsVisibleProperty, false, BindingPriority.Template);
                 context.PopParent();
-                ((ISupportInitialize)rightText).EndInit();
+                rightText.EndInit();
 
                 Border border = new Border();
-                ((ISupportInitialize)border).BeginInit();
+                border.BeginInit();
                 grid.Children.Add(border);
                 context.PushParent(border);
                 border.SetValue<int>(Grid.ColumnProperty, 3, BindingPriority.Template);
@@ -174,7 +170,7 @@ namespace CompiledAvaloniaXaml
                 border.SetValue<bool>(Visual.IsVisibleProperty, false, BindingPriority.Template);
 
                 TextBlock valueText = new TextBlock();
-                ((ISupportInitialize)valueText).BeginInit();
+                valueText.BeginInit();
                 // The box is pushed as parent before this text is built, so the text's bindings
                 // and resources resolve with the box above it.
                 border.Child = valueText;
@@ -185,16 +181,16 @@ namespace CompiledAvaloniaXaml
                 valueText.SetValue<double>(TextBlock.FontSizeProperty, 11.0, BindingPriority.Template);
                 BindResource(valueText, TextBlock.ForegroundProperty, "PortValueForegroundBrush");
                 context.PopParent();
-                ((ISupportInitialize)valueText).EndInit();
+                valueText.EndInit();
 
                 // Pops must mirror pushes; this one closes the border pushed at creation, and the
                 // last one closes the grid.
                 context.PopParent();
-                ((ISupportInitialize)border).EndInit();
+                border.EndInit();
 
                 context.PopParent();
-                ((ISupportInitialize)root).EndInit();
-                return root;
+                grid.EndInit();
+                return grid;
             }
         }
 
