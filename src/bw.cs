@@ -63,10 +63,10 @@ namespace CompiledAvaloniaXaml
                 // label column gets (100 - 12) / 2 = 44 px.
                 ColumnDefinitions columnDefinitions = new ColumnDefinitions();
                 columnDefinitions.Capacity = 4;
-                columnDefinitions.Add(new ColumnDefinition(new GridLength(1.0, GridUnitType.Star)));
-                columnDefinitions.Add(new ColumnDefinition(new GridLength(0.0, GridUnitType.Auto)));
-                columnDefinitions.Add(new ColumnDefinition(new GridLength(1.0, GridUnitType.Star)));
-                columnDefinitions.Add(new ColumnDefinition(new GridLength(0.0, GridUnitType.Auto)));
+                columnDefinitions.Add(new ColumnDefinition(GridLength.Star));
+                columnDefinitions.Add(new ColumnDefinition(GridLength.Auto));
+                columnDefinitions.Add(new ColumnDefinition(GridLength.Star));
+                columnDefinitions.Add(new ColumnDefinition(GridLength.Auto));
                 grid.ColumnDefinitions = columnDefinitions;
                 // This matches the value box height of 20 so showing the box does not change the
                 // row height.
